@@ -1,0 +1,16 @@
+// KactusDiscovery.ServiceWrapper: opens the WCF client channel of contract T to a service of the Kactus application server.
+namespace KactusDiscovery
+{
+	public class ServiceWrapper<T>
+	{
+		public T Channel { get; private set; }
+
+		public ServiceWrapper(string valueA, string valueB)
+		{
+			System.ServiceModel.ChannelFactory<T> tmpFactory = new System.ServiceModel.ChannelFactory<T>(
+				new System.ServiceModel.NetTcpBinding(System.ServiceModel.SecurityMode.None),
+				new System.ServiceModel.EndpointAddress("net.tcp://" + valueA + "/" + valueB));
+			Channel = tmpFactory.CreateChannel();
+		}
+	}
+}
