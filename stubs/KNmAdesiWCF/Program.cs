@@ -14,7 +14,7 @@ namespace KNmAdesiWCF
 		public static System.ServiceModel.ServiceHost AbreHost(string pDireccion)
 		{
 			System.ServiceModel.ServiceHost tmpHost = new System.ServiceModel.ServiceHost(typeof(ServicioKNmAdesi));
-			tmpHost.AddServiceEndpoint(typeof(KNmAdesiBD.ServiceReference.IKNmAdesiWCF), new System.ServiceModel.NetTcpBinding(System.ServiceModel.SecurityMode.None), pDireccion);
+			tmpHost.AddServiceEndpoint(typeof(KNmAdesiBD.ServiceReference.IKNmAdesiWCF), new System.ServiceModel.NetTcpBinding(System.ServiceModel.SecurityMode.Transport), pDireccion);
 			tmpHost.Open();
 			return tmpHost;
 		}

@@ -59,12 +59,15 @@ namespace KNmAdesiBD.Tests
 		}
 
 		[Fact]
-		public void ProgramLogin_AnswersZeroWithTheUser()
+		public void ProgramLogin_AnswersZeroWithTheUser_AndOneWhenTheServerIsNotReached()
 		{
 			object tmpDataOUT;
 			string tmpError;
 			Assert.Equal(0, Ingresa("ana", out tmpDataOUT, out tmpError));
 			Assert.Equal(new object[] { "ana" }, (object[])tmpDataOUT);
+			TumbaSesion();
+			Assert.Equal(1, Ingresa("ana", out tmpDataOUT, out tmpError));
+			Assert.NotEmpty(tmpError);
 		}
 
 		[Fact]
@@ -157,7 +160,7 @@ namespace KNmAdesiBD.Tests
 		}
 
 		[Fact]
-		public void ADroppedSession_ReconnectsAndLogsInAgain()
+		public void ADroppedSession_ReconnectsAndLogsInAgain_WithoutSendingAnUpdateTwice()
 		{
 			Ingresa();
 			object tmpOwner = null;
@@ -168,8 +171,12 @@ namespace KNmAdesiBD.Tests
 			int tmpRegistros;
 			Assert.Equal("nomina", g_adesi.AS_GetRecords("pvNomina", -1, out tmpRegistros, 0, "", ref tmpParams, ref tmpOwner));
 			TumbaSesion();
+			Assert.Throws<System.Runtime.InteropServices.COMException>(() => g_adesi.AS_ApplyUpdates("pvNomina", "otra", 0, out tmpErrores, ref tmpOwner));
+			Assert.Equal("nomina", g_adesi.AS_GetRecords("pvNomina", -1, out tmpRegistros, 0, "", ref tmpParams, ref tmpOwner));
+			TumbaSesion();
 			object tmpDataOUT;
 			string tmpError;
+			Assert.Throws<System.Runtime.InteropServices.COMException>(() => g_adesi.EjecutarSQL(new object[] { "select 1" }, out tmpDataOUT, out tmpError));
 			Assert.Equal(0, g_adesi.EjecutarSQL(new object[] { "select 1" }, out tmpDataOUT, out tmpError));
 		}
 

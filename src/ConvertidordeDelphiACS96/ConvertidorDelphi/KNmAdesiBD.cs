@@ -77,18 +77,10 @@ namespace KNmAdesiBD
 					return tmpResult;
 				}
 			}
-			catch (System.TimeoutException)
+			catch (System.TimeoutException err)
 			{
 				InicializaServer();
-				tmpResult = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-				if (tmpResult == null)
-				{
-					return System.DBNull.Value;
-				}
-				else
-				{
-					return tmpResult;
-				}
+				throw new COMException(err.GetType().FullName + Message);
 			}
 			catch (System.Exception err)
 			{
@@ -301,13 +293,13 @@ namespace KNmAdesiBD
             {
                 p_data_out = 0;
 				p_txtError = err.Message;
-                return 0;
+                return 1;
             }
             catch (System.TimeoutException err)
             {
                 p_data_out = 0;
 				p_txtError = err.Message;
-                return 0;
+                return 1;
             }
             catch (System.Exception err)
             {
@@ -501,13 +493,10 @@ namespace KNmAdesiBD
 				pDataOUT = tmpDataOUT;
 				return tmpRes;			
 			}
-			catch (System.TimeoutException)
+			catch (System.TimeoutException err)
 			{
 				InicializaServer();
-				tmpDataIN = (object[])pDataIN;
-                tmpRes = com.EjecutarSQL(tmpDataIN, out tmpDataOUT, out pStError);
-				pDataOUT = tmpDataOUT;
-				return tmpRes;			
+				throw new COMException(err.GetType().FullName + "  " + Message);
 			}
 			catch (System.Exception err)
 			{

@@ -8,7 +8,7 @@ namespace KactusDiscovery
 		public ServiceWrapper(string valueA, string valueB)
 		{
 			System.ServiceModel.ChannelFactory<T> tmpFactory = new System.ServiceModel.ChannelFactory<T>(
-				new System.ServiceModel.NetTcpBinding(System.ServiceModel.SecurityMode.None),
+				new System.ServiceModel.NetTcpBinding(System.ServiceModel.SecurityMode.Transport),
 				new System.ServiceModel.EndpointAddress("net.tcp://" + valueA + "/" + valueB));
 			Channel = tmpFactory.CreateChannel();
 		}
