@@ -5,7 +5,7 @@ namespace KNmAdesiBD
     [ComVisible(true), Guid("0B284EA2-75F1-4447-80AF-62BF69BF855C")]
     public interface IKNmAdesi
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStServidor, string pStServicio);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         System.DateTime BuscarFechaServidor();

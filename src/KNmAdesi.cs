@@ -15,8 +15,8 @@ namespace KNmAdesiBD
 		private object g_data_out;
 		private string g_Txterror;
 
-		private string g_valueA;
-		private string g_valueB;
+		private string g_servidor;
+		private string g_servicio;
         private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
 		public KNmAdesi()
@@ -25,19 +25,19 @@ namespace KNmAdesiBD
 
 		private void InicializaServer()
 		{ 
-			Set_Appserver(g_valueA,g_valueB);
+			Set_Appserver(g_servidor,g_servicio);
 			if (ProgramLogin(g_data_in,out g_data_out,out g_Txterror) == 1)
 			{
 				throw new COMException(g_Txterror);
 			}
 		}
 
-		public void Set_Appserver(string valueA,string valueB)
+		public void Set_Appserver(string pStServidor,string pStServicio)
 		{
-			g_valueA = valueA;
-			g_valueB = valueB;
+			g_servidor = pStServidor;
+			g_servicio = pStServicio;
             
-             com = new ServiceWrapper<IKNmAdesiWCF>(valueA, valueB).Channel;
+             com = new ServiceWrapper<IKNmAdesiWCF>(pStServidor, pStServicio).Channel;
 		}
 
 		private void OnChannelFaulted(object sender, EventArgs e)

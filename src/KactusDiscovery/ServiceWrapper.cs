@@ -5,11 +5,11 @@ namespace KactusDiscovery
 	{
 		public T Channel { get; private set; }
 
-		public ServiceWrapper(string valueA, string valueB)
+		public ServiceWrapper(string pStServidor, string pStServicio)
 		{
 			System.ServiceModel.ChannelFactory<T> tmpFactory = new System.ServiceModel.ChannelFactory<T>(
 				new System.ServiceModel.NetTcpBinding(System.ServiceModel.SecurityMode.Transport),
-				new System.ServiceModel.EndpointAddress("net.tcp://" + valueA + "/" + valueB));
+				new System.ServiceModel.EndpointAddress("net.tcp://" + pStServidor + "/" + pStServicio));
 			Channel = tmpFactory.CreateChannel();
 		}
 	}
