@@ -101,7 +101,7 @@ namespace KNmAdesiBD
 
 			object[] tmpParams;
 
-			if (Params is object[] && !(Params is System.DBNull)) {
+			if (Params is object[]) {
 				tmpParams = (object[])Params;
 			} else {
 				tmpParams = new object[1];
