@@ -421,9 +421,8 @@ namespace KNmAdesiBD
         {
 			try
             {
-				object[] tmpArrPrograma = (object[])pDataIN;
-                int tmpfn = com.GenerarRMT(tmpArrPrograma);
-                return tmpfn;
+				object[] tmpDataIN = (object[])pDataIN;
+                return com.GenerarRMT(tmpDataIN);
             }
             catch (System.ServiceModel.FaultException err)
             {
